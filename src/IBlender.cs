@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Internal, so only types in this assembly can implement it.
+/// </summary>
+internal interface IBlender
+{
+    void RunStep();
+
+    void ClearStep();
+}
