@@ -1,12 +1,11 @@
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 
 [ExecuteInEditMode]
 public class AudioUI : MonoBehaviour
 {
     public Image[] images;
-    public SpriteStruct[] sprites;
+    public IconReplacer[] sprites;
     [SerializeField] private AudioController ac;
 
     #region Private Variables

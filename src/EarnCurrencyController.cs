@@ -59,9 +59,8 @@ public class EarnCurrencyController : MonoBehaviour
 
         currency += multiplier;
         OnEarnCurrency(currency);
-        // The next award time adds waitingFor, and the check above adds it again. After the first
-        // coin the gap is twice waitingFor: 3 s by default.
-        incomingValue = Time.realtimeSinceStartup + waitingFor;
+        // The check above adds waitingFor, so every coin waits waitingFor seconds, not twice it.
+        incomingValue = Time.realtimeSinceStartup;
     }
 
     private void EarnCurrency()

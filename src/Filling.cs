@@ -14,9 +14,8 @@ public class Filling : MonoBehaviour, IBlender
     public void RunStep()
     {
         targetObject.transform.DOLocalMoveY(endValue, duration);
-        // Raised immediately, not when the tween ends, so the next step starts while the object is
-        // still moving.
-        OnFilled();
+        // OnFilled is raised when the move ends, so the next step starts once the object stops.
+        StartCoroutine(Delay(duration));
     }
 
     private IEnumerator Delay(float duration)

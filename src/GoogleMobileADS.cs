@@ -86,9 +86,9 @@ public class GoogleMobileADS : MonoBehaviour
         }
         else if (Instance != this)
         {
-            // The duplicate object is destroyed, but the rest of Awake still runs on it this
-            // frame, including ad initialization.
+            // The duplicate object is destroyed and stops here, so it does not initialize ads.
             Destroy(this.gameObject);
+            return;
         }
 
         if (transform.parent != null)

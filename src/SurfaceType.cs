@@ -1,0 +1,6 @@
+public enum SurfaceType
+{
+    Extrusion,
+    Retraction,
+    Ripple
+}
