@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -42,7 +43,7 @@ public static class Program
                 case "down":
                 case "move":
                     Host.SetTouch(int.Parse(words[1]), words[0] == "down" ? TouchPhase.Began : TouchPhase.Moved,
-                        new Vector2(float.Parse(words[2]), float.Parse(words[3])));
+                        new Vector2(Number(words[2]), Number(words[3])));
                     break;
                 case "up":
                     Host.ReleaseTouch(int.Parse(words[1]));
@@ -70,7 +71,7 @@ public static class Program
                     Host.SetKey(Enum.Parse<KeyCode>(words[1]), words[0] == "key");
                     break;
                 case "wait":
-                    Host.Run(float.Parse(words[1]));
+                    Host.Run(Number(words[1]));
                     return;
                 case "show":
                     Show(words[1]);
@@ -86,6 +87,8 @@ public static class Program
             Console.WriteLine("Cannot read: " + line);
         }
     }
+
+    private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
     private static GameObject Active(string name)
     {
@@ -104,10 +107,10 @@ public static class Program
         string shown = name + ": " + (found.activeInHierarchy ? "active" : "inactive") + ", at " + found.transform.localPosition;
         foreach (var component in found.GetComponents<Component>())
         {
-            if (component is Text text) shown += ", text \"" + text.text + "\", alpha " + text.color.a.ToString("F2");
+            if (component is Text text) shown += ", text \"" + text.text + "\", alpha " + text.color.a.ToString("F2", CultureInfo.InvariantCulture);
             else if (component is Image image) shown += ", sprite " + (image.sprite == null ? "none" : image.sprite.name ?? "picture " + image.sprite.texture.width + "x" + image.sprite.texture.height) + ", colour " + image.color;
-            else if (component is Slider slider) shown += ", slider " + slider.value.ToString("F3");
-            else if (component is CanvasGroup group) shown += ", alpha " + group.alpha.ToString("F2");
+            else if (component is Slider slider) shown += ", slider " + slider.value.ToString("F3", CultureInfo.InvariantCulture);
+            else if (component is CanvasGroup group) shown += ", alpha " + group.alpha.ToString("F2", CultureInfo.InvariantCulture);
             else if (component is AudioSource source) shown += ", " + (source.isPlaying ? "playing" : "not playing") + " at volume " + source.volume;
             else if (component is Renderer renderer) shown += ", material " + renderer.material.color;
             else if (component is RectTransform rect) shown += ", size " + rect.sizeDelta;
@@ -115,7 +118,7 @@ public static class Program
             else if (component is MeshFilter filter)
             {
                 var rest = Scenes.RestShapes[filter.mesh];
-                shown += ", vertices up to " + filter.mesh.vertices.Select((v, i) => (v - rest[i]).magnitude).Max().ToString("F3") + " from rest";
+                shown += ", vertices up to " + filter.mesh.vertices.Select((v, i) => (v - rest[i]).magnitude).Max().ToString("F3", CultureInfo.InvariantCulture) + " from rest";
             }
         }
         Console.WriteLine(shown);

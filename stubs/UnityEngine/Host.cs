@@ -55,9 +55,9 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            if (pendingScene >= 0) LoadScene();
             var later = nextFrame.ToList();
             nextFrame.Clear();
+            if (pendingScene >= 0) LoadScene();
             later.ForEach(action => action());
             var live = components.Where(c => c.live).ToList();
             foreach (var c in live.Where(c => c.live && !c.started)) { c.started = true; Call(c, "Start"); }
