@@ -49,22 +49,11 @@ public static class Program
                     Host.ReleaseTouch(int.Parse(words[1]));
                     break;
                 case "click":
-                    var button = Active(words[1])?.GetComponent<Button>();
-                    if (button == null)
-                    {
-                        Console.WriteLine("No active button named " + words[1]);
-                        return;
-                    }
-                    button.onClick.Invoke();
+                    Control<Button>(words[1])?.onClick.Invoke();
                     break;
                 case "type":
-                    var field = Active(words[1])?.GetComponent<InputField>();
-                    if (field == null)
-                    {
-                        Console.WriteLine("No active input field named " + words[1]);
-                        return;
-                    }
-                    field.text = string.Join(" ", words.Skip(2));
+                    var field = Control<InputField>(words[1]);
+                    if (field != null) field.text = string.Join(" ", words.Skip(2));
                     break;
                 case "key":
                 case "keyup":
@@ -90,10 +79,15 @@ public static class Program
 
     private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-    private static GameObject Active(string name)
+    /// <summary>
+    /// The component of the active object of that name; when there is none, says so.
+    /// </summary>
+    private static T Control<T>(string name) where T : Component
     {
         var found = Host.Find(name);
-        return found != null && found.activeInHierarchy ? found : null;
+        var control = found != null && found.activeInHierarchy ? found.GetComponent<T>() : null;
+        if (control == null) Console.WriteLine("No active " + typeof(T).Name + " named " + name);
+        return control;
     }
 
     private static void Show(string name)
