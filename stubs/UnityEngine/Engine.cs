@@ -42,7 +42,7 @@ namespace UnityEngine
         public static int height = 1920;
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
+    public enum RuntimePlatform { Android, IPhonePlayer }
 
     public enum SystemLanguage { English, Russian, Belarusian, Ukrainian, Spanish, Italian, Portuguese, Unknown }
 
