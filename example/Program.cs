@@ -9,13 +9,14 @@ using UnityEngine.UI;
 /// <summary>
 /// The host's part: registers both scenes, loads scene 0, then runs frames for the commands typed
 /// on standard input. PlayerPrefs and saved slimes go to the folder given as the first argument,
-/// slime-data by default.
+/// slime-data by default; the second names the platform, Android by default.
 /// </summary>
 public static class Program
 {
     public static void Main(string[] args)
     {
-        Start(Path.GetFullPath(args.Length > 0 ? args[0] : "slime-data"));
+        Start(Path.GetFullPath(args.Length > 0 ? args[0] : "slime-data"),
+            args.Length > 1 ? Enum.Parse<RuntimePlatform>(args[1]) : RuntimePlatform.Android);
         EarnCurrencyController.OnEarnCurrency += coins => Console.WriteLine("Coins: " + coins);
         TransactionController.OnTransactionSuccessed += coins => Console.WriteLine("Coins: " + coins);
         string line;
@@ -23,9 +24,10 @@ public static class Program
             Command(line);
     }
 
-    public static void Start(string dataPath)
+    public static void Start(string dataPath, RuntimePlatform platform = RuntimePlatform.Android)
     {
         Host.Reset();
+        Application.platform = platform;
         Application.persistentDataPath = dataPath;
         Scenes.Register();
         SceneManager.LoadSceneAsync(0);

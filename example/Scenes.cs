@@ -50,7 +50,7 @@ public static class Scenes
         Click(buyButton, () => buyButton.GetComponent<TransactionController>().Purchase(5));
 
         var ads = new GameObject("Ads");
-        Set(Child(new GameObject("GoogleMobileADS"), ads).AddComponent<GoogleMobileADS>(), "useAndroidTestID", true);
+        Set(Child(new GameObject("GoogleMobileADS"), ads).AddComponent<GoogleMobileADS>(), "useAndroidTestID", true, "useiOSTestID", true);
         var videoLoader = Child(new GameObject("VideoLoader", typeof(RectTransform)), canvas);
         var videoButton = Button("VideoButton", videoLoader, -440, 700);
         Set(videoButton.AddComponent<ButtonClickController>(), "rewardAmount", 50, "showOnce", true, "adsType", 0);

@@ -44,6 +44,9 @@ public class BlenderManager : MonoBehaviour
 
     public void CompleteStep()
     {
+        // Before a base material starts the first step there is no step to complete.
+        if (blender == null)
+            return;
         // The current step is cleared before the index advances, so cleanup always hits the step
         // that just finished.
         ClearStep();

@@ -120,8 +120,10 @@ public class GoogleMobileADS : MonoBehaviour
 
     private void RequestBanner()
     {
-        // Only the Android IDs are ever chosen here, whatever the platform.
-        string banner_id = (useAndroidTestID) ? test_android_banner_id : android_banner_id;
+        // The iPhone takes the iOS IDs, every other platform the Android ones.
+        string banner_id = (Application.platform == RuntimePlatform.IPhonePlayer)
+            ? ((useiOSTestID) ? test_ios_banner_id : ios_banner_id)
+            : ((useAndroidTestID) ? test_android_banner_id : android_banner_id);
         if (bannerView != null)
         {
             // The old banner is destroyed before a new one replaces it, so only one banner exists.
@@ -136,7 +138,9 @@ public class GoogleMobileADS : MonoBehaviour
 
     private void RequestInterstitial()
     {
-        string interstitial_id = (useAndroidTestID) ? test_android_interstitial_id : android_interstitial_id;
+        string interstitial_id = (Application.platform == RuntimePlatform.IPhonePlayer)
+            ? ((useiOSTestID) ? test_ios_interstitial_id : ios_interstitial_id)
+            : ((useAndroidTestID) ? test_android_interstitial_id : android_interstitial_id);
         if (interstitial != null)
         {
             interstitial.Destroy();
@@ -150,7 +154,9 @@ public class GoogleMobileADS : MonoBehaviour
 
     private void RequestRewardBasedVideo()
     {
-        string rewardVideo_id = (useAndroidTestID) ? test_android_video_id : android_video_id;
+        string rewardVideo_id = (Application.platform == RuntimePlatform.IPhonePlayer)
+            ? ((useiOSTestID) ? test_ios_video_id : ios_video_id)
+            : ((useAndroidTestID) ? test_android_video_id : android_video_id);
         AdRequest request = new AdRequest.Builder().Build();
         // The rewarded video is reloaded with each request instead of being recreated, because it
         // is a shared instance.

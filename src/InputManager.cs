@@ -66,9 +66,11 @@ public class InputManager : MonoBehaviour
     void ClearTouch()
     {
         // When all fingers lift, a release is sent for every finger seen in the last handled
-        // frame, covering touches that ended on frames that were skipped.
+        // frame, covering touches that ended on frames that were skipped. The input release is
+        // sent too, so a finger lifted off the surface or over UI still ends the drag.
         if (touches != null && Input.touchCount <= 0)
         {
+            OnInputRelease();
             foreach (var touch in touches)
             {
                 MultiTouchRelease(touch.fingerId);

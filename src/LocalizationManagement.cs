@@ -105,6 +105,7 @@ public class LocalizationManagement : MonoBehaviour
         }
 
         dataAsJson = www.text;
+        www.Dispose();
         LocalizationData loadedData =
             JsonUtility.FromJson<LocalizationData>(dataAsJson);
 

@@ -177,6 +177,11 @@ public class GameTests : IDisposable
         Assert.Equal(2, Printed("showing banner"));
         Assert.Equal(2, Printed("hiding banner"));
         Assert.Equal(1, Printed("BannerView: loading"));
+        Program.Start(data, RuntimePlatform.IPhonePlayer);
+        Do("wait 0.1", "click VideoButton", "click InterstitialButton");
+        Assert.Equal(1, Printed("showing banner ca-app-pub-3940256099942544/2934735716"));
+        Assert.Equal(1, Printed("showing rewarded video ca-app-pub-3940256099942544/1712485313"));
+        Assert.Equal(1, Printed("showing interstitial ca-app-pub-3940256099942544/4411468910"));
     }
 
     [Fact]

@@ -125,7 +125,7 @@ namespace UnityEngine
     /// <summary>
     /// Reads a local file at once.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public bool isDone => true;
         public string text { get; }
@@ -134,6 +134,8 @@ namespace UnityEngine
         {
             text = File.Exists(url) ? File.ReadAllText(url) : string.Empty;
         }
+
+        public void Dispose() { }
     }
 
     public static class Debug
