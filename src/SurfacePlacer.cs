@@ -26,20 +26,20 @@ public class SurfacePlacer : MonoBehaviour
         surfaceManager = FindObjectOfType<SurfaceManager>();
         slimeDeformer = GetComponent<SlimeDeformer>();
 
-        PlaceSurface(GetStandardSurface(PlayerPrefs.GetInt("skin")));
+        PlaceSurface(GetSurface(PlayerPrefs.GetInt("skin")));
     }
 
     /// <summary>
     /// Indices from 100 up are saved slimes: 100 is customSurfaces[0].
     /// </summary>
-    private Surface GetStandardSurface(int index)
+    private Surface GetSurface(int index)
     {
         return index < 100 ? surfaceManager.surfaces[index] : surfaceManager.customSurfaces[index - 100];
     }
 
     private void PlaceStandardSurface(int index)
     {
-        PlaceSurface(GetStandardSurface(index));
+        PlaceSurface(GetSurface(index));
         PlayerPrefs.SetInt("skin", index);
     }
 
