@@ -22,12 +22,12 @@ public class SurfaceContentFiller : MonoBehaviour
 
         foreach (Surface customSlime in surfaceManager.customSurfaces)
         {
-            var tmp=Instantiate(buttonPrefab, contentChildren.transform);
+            var slimeButton = Instantiate(buttonPrefab, contentChildren.transform);
 
 
-            tmp.name = customSlime.name;
+            slimeButton.name = customSlime.name;
             
-            var child = tmp.transform.GetChild(0).GetChild(0);
+            var child = slimeButton.transform.GetChild(0).GetChild(0);
 
             child.GetChild(0).GetComponent<Image>().sprite = customSlime.LoadTextureSprite(null);
             child.name = customSlimeIndex.ToString();
