@@ -46,8 +46,7 @@ public class ColorManager : MonoBehaviour
     /// </summary>
     private string ColorToHex(Color32 color)
     {
-        string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-        return hex;
+        return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
     }
     /// <summary>
     /// Converts an RGB hex string to an opaque color.
